@@ -29,7 +29,7 @@ namespace LuaInterface
 
 	/// <summary>
 	/// One Lua state. Each bound class is a global table, kept in the registry under its type's full name, that
-	/// is also the metatable of that type's objects; getters and setters live in its tables get and set.
+	/// is also the metatable of that type's objects; getters and setters live in its fields .get and .set.
 	/// </summary>
 	public class LuaState
 	{
@@ -211,8 +211,7 @@ end";
 
 		public static double luaL_checknumber(IntPtr L, int pos)
 		{
-			Lua l = ToLua.Check(L, pos, "number", s => s.IsNumber(pos));
-			return l.ToNumber(pos);
+			return ToLua.Check(L, pos, "number", s => s.IsNumber(pos)).ToNumber(pos);
 		}
 
 		public static bool luaL_checkboolean(IntPtr L, int pos)

@@ -42,6 +42,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
+		// Seeded, so every run is repeatable.
 		static readonly System.Random random = new System.Random(1);
 
 		public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
