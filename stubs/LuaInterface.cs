@@ -277,7 +277,7 @@ end";
 			return o;
 		}
 
-		public static T CheckObject<T>(IntPtr L, int pos) => (T)CheckObject(L, pos, typeof(T));
+		public static object CheckObject<T>(IntPtr L, int pos) => CheckObject(L, pos, typeof(T));
 
 		public static string CheckString(IntPtr L, int pos) => Check(L, pos, "string", s => s.IsString(pos)).ToString(pos, false);
 
@@ -294,7 +294,7 @@ end";
 		}
 
 		/// <summary>A pushed T comes back as it is; a Lua function becomes a T that calls it.</summary>
-		public static T CheckDelegate<T>(IntPtr L, int pos) where T : Delegate
+		public static Delegate CheckDelegate<T>(IntPtr L, int pos) where T : Delegate
 		{
 			if (ToObject(L, pos) is T d)
 			{
